@@ -1,6 +1,5 @@
 using System;
-using System.Collections;
-using System.Configuration;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,6 +7,7 @@ using System.Windows.Forms;
 using Torrimex.Navsuite.Applications.Common;
 using Torrimex.Navsuite.Applications.Help.Start;
 using Torrimex.Navsuite.Common.UI;
+using Torrimex.Navsuite.SharedLocalModules;
 using Torrimex.Navsuite.UI;
 using Xunit;
 
@@ -20,7 +20,7 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 	/// </summary>
 	public sealed class JobTests : IDisposable
 	{
-		private Form _window = Program.CreateWindow();
+		private readonly Form _window = Program.CreateWindow();
 
 		public JobTests()
 		{
@@ -81,6 +81,134 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 			Assert.Equal("Welcome To The 8000i", this.Part<NavLabel>("gridLabel").Text);
 			Assert.Equal("Welcome", this.Part<NavLabel>("textLabel").Text);
 			Assert.Contains("Welcome to the Cyvofen 8000i navigation system.", this.Part<NavRichTextEditBox>("richTextBox1").Text);
+		}
+
+		[Fact]
+		public void Job2_ShowsTheSelectedTopicAndListsItsChildNodesOrItsBook()
+		{
+			this.Select(1);
+			Assert.Equal(new[] { "2.1\tSounder Display", "2.2\tSounder Settings" }, this.RowTexts());
+			Assert.Equal("Sounder", this.Part<NavLabel>("gridLabel").Text);
+			NavRichTextEditBox box = this.Part<NavRichTextEditBox>("richTextBox1");
+			Assert.Contains("given in Sounder Settings (See section \"Sounder Settings\") .", box.Text);
+			Assert.Contains(@"\pngblip", this.Part<RTBPage>("_currentPage").GenerateRichText(box));
+
+			this.Select(1);
+			Assert.Equal("Sounder Settings", this.Part<NavLabel>("textLabel").Text);
+			Assert.Contains("0.5 to 300 m", box.Text);
+
+			this.Press("MainPanel", "btnMoveUpLevel");
+			this.Select(2);
+			this.Select(1);
+			Assert.Equal("Cyvofen 8000i Operation Manual", this.Part<NavLabel>("gridLabel").Text);
+			Assert.Equal("3.2.1\tWelcome", this.RowTexts()[0]);
+		}
+
+		[Fact]
+		public void Job3_MovesToTheNextAndPreviousTopicAndUpALevel()
+		{
+			Assert.False(this.Button("MainPanel", "btnPreviousTopic").Enabled);
+			this.Press("MainPanel", "btnNextTopic");
+			this.Press("MainPanel", "btnNextTopic");
+			Assert.Equal("Sounder", this.Part<NavLabel>("textLabel").Text);
+			Assert.True(this.Button("MainPanel", "btnPreviousTopic").Enabled);
+
+			// past a chapter's last topic, Next goes on to the next chapter
+			this.Press("MainPanel", "btnNextTopic");
+			this.Press("MainPanel", "btnNextTopic");
+			this.Press("MainPanel", "btnNextTopic");
+			Assert.Equal("Further Information", this.Part<NavLabel>("textLabel").Text);
+
+			// from a chapter's first topic, Previous goes back to the chapter
+			this.Press("MainPanel", "btnPreviousTopic");
+			Assert.Equal(new[] { "9830" }, this.Grid.SelectedRowCodes());
+			Assert.Equal("Further Information", this.Part<NavLabel>("textLabel").Text);
+
+			this.Press("MainPanel", "btnMoveUpLevel");
+			Assert.Equal("1\tWelcome", this.RowTexts()[0]);
+			Assert.False(this.Button("MainPanel", "btnMoveUpLevel").Enabled);
+		}
+
+		private void AssertScrolls(string buttons, Func<int> position, int[,] steps)
+		{
+			Control.ControlCollection pressed = this.Part<NavScrollButtons>(buttons).Controls;
+			for (int i = 0; i < steps.GetLength(0); i++)
+			{
+				((Button)pressed[steps[i, 0]]).PerformClick();
+				Assert.Equal(steps[i, 1], position());
+			}
+		}
+
+		[Fact]
+		public void Job4_ScrollsTheTopicTextAndTheContentsGrid()
+		{
+			// the six buttons: top, page up, one up, one down, page down, bottom
+			NavRichTextEditBox box = this.Part<NavRichTextEditBox>("richTextBox1");
+			int page = this.Part<NavPanel>("helpPanel").Height;
+			this.AssertScrolls("textScrollButtons", () => box.Top, new[,] { { 5, page - box.Height }, { 0, 0 }, { 4, -page }, { 2, page / 10 - page }, { 3, -page }, { 1, 0 } });
+
+			this._window.ClientSize = new Size(this._window.ClientSize.Width, 200);
+			Assert.Equal(4, this.Grid.RowCount);
+			this.AssertScrolls("gridScrollButtons", () => Field<int>(this.Grid, "_topRow"), new[,] { { 5, 1 }, { 0, 0 }, { 3, 1 }, { 2, 0 }, { 4, 1 }, { 1, 0 } });
+		}
+
+		[Fact]
+		public void Job9_HidesTheGridInANarrowPaneAndRendersTheTopicAgainOnResize()
+		{
+			NavRichTextEditBox box = this.Part<NavRichTextEditBox>("richTextBox1");
+			Assert.True(this.Grid.Visible);
+			box.Text = string.Empty;
+			this._window.Width = Screen.PrimaryScreen.Bounds.Width / 2;
+			Assert.False(this.Grid.Visible);
+			Assert.False(this.Part<NavLabel>("gridLabel").Visible);
+			Assert.False(this.Part<NavScrollButtons>("gridScrollButtons").Visible);
+			Assert.Contains("Welcome to the Cyvofen 8000i navigation system.", box.Text);
+		}
+
+		/// <summary>
+		/// The rows that the start's pane opens with, in an application domain whose appSettings name the product.
+		/// </summary>
+		private static int RowsForProduct(string product)
+		{
+			string config = Path.GetTempFileName();
+			File.WriteAllText(config, "<configuration><appSettings><add key=\"Product\" value=\"" + product + "\" /></appSettings></configuration>");
+			AppDomainSetup setup = new AppDomainSetup();
+			setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
+			setup.ConfigurationFile = config;
+			AppDomain domain = AppDomain.CreateDomain(product, null, setup);
+			try
+			{
+				domain.DoCallBack(CountRows);
+				return (int)domain.GetData("rows");
+			}
+			finally
+			{
+				AppDomain.Unload(domain);
+				File.Delete(config);
+			}
+		}
+
+		private static void CountRows()
+		{
+			using (Form window = Program.CreateWindow())
+				AppDomain.CurrentDomain.SetData("rows", Field<NavGrid>(window.Controls[0], "helpGrid").RowCount);
+		}
+
+		[Fact]
+		public void Job10_OpensTheManualForTheProductOrNoneWhenItIsMissing()
+		{
+			string manuals = DataDirectoryHelper.ManualsPath;
+			string gb40 = Path.Combine(manuals, "Lornevia GB40 Operation Manual_en.xml");
+			Assert.Equal(0, RowsForProduct("GB40"));
+			File.Copy(Path.Combine(manuals, "Cyvofen 8000i Operation Manual_en.xml"), gb40);
+			try
+			{
+				Assert.Equal(4, RowsForProduct("GB40"));
+			}
+			finally
+			{
+				File.Delete(gb40);
+			}
 		}
 	}
 }

@@ -836,7 +836,7 @@ namespace Torrimex.Navsuite.Applications.Help
 						//either this node is a chapter
 						if (nodeIter.Current.Name == "ChildNodes")
 						{
-							nodeIter = nodeIter.Current.Select("./parent/@id");
+							nodeIter = nodeIter.Current.Select("./parent::*/@id");
 
 							if (nodeIter.MoveNext())
 								key = nodeIter.Current.Value;
