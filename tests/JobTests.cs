@@ -165,6 +165,92 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 			Assert.Contains("Welcome to the Cyvofen 8000i navigation system.", box.Text);
 		}
 
+		private bool Shows(string control)
+		{
+			return this.Pane.ApplicationMenu.Controls.ContainsKey(control);
+		}
+
+		private int TopRow
+		{
+			get { return Field<int>(this.Grid, "_topRow"); }
+		}
+
+		private void Shorten()
+		{
+			this._window.ClientSize = new Size(this._window.ClientSize.Width, 400);
+		}
+
+		/// <summary>
+		/// Scrolls a diagnostics grid down, refreshes it, then returns to the manual.
+		/// </summary>
+		private void AssertRefreshesAndReturns(string panel, string refresh, string back)
+		{
+			((Button)this.Part<NavScrollButtons>("gridScrollButtons").Controls[5]).PerformClick();
+			Assert.NotEqual(0, this.TopRow);
+			this.Press(panel, refresh);
+			Assert.Equal(15, this.Grid.RowCount);
+			Assert.Equal(0, this.TopRow);
+
+			this.Press(panel, back);
+			Assert.True(this.Shows("btnNextTopic"));
+			Assert.Equal("Welcome To The 8000i", this.Part<NavLabel>("gridLabel").Text);
+			Assert.Equal("1\tWelcome", this.RowTexts()[0]);
+		}
+
+		[Fact]
+		public void Job5_ShowsSounderDiagnostics()
+		{
+			this.Press("MainPanel", "btnSounder");
+			Assert.Equal("Sounder Diagnostics", this.Part<NavLabel>("gridLabel").Text);
+			Assert.Equal(Enumerable.Repeat("Key\tValue", 15), this.RowTexts());
+			Assert.True(this.Shows("btnSounderRefresh"));
+			Assert.False(this.Button("SounderPanel", "btnSounderScroll").Enabled);
+
+			this.Shorten();
+			this.AssertRefreshesAndReturns("SounderPanel", "btnSounderRefresh", "btnSounderReturn");
+		}
+
+		[Fact]
+		public void Job6_ShowsNMEAData()
+		{
+			this.Shorten();
+			this.Press("MainPanel", "btnNMEA");
+			Assert.Equal("NMEA Data", this.Part<NavLabel>("gridLabel").Text);
+			Assert.Equal(Enumerable.Range(0, 15).Select(i => "Key" + i + "\tValue" + i), this.RowTexts());
+			Assert.True(this.Shows("btnNMEARefresh"));
+			Assert.True(this.Button("NMEAPanel", "btnNMEAScroll").Enabled);
+			this.AssertRefreshesAndReturns("NMEAPanel", "btnNMEARefresh", "btnNMEAReturn");
+		}
+
+		[Fact]
+		public void Job7_ShowsRadarDiagnostics()
+		{
+			this.Shorten();
+			this.Press("MainPanel", "btnRadar");
+			Assert.True(this.Shows("btnRadarRefresh"));
+			Assert.Equal("1\tWelcome", this.RowTexts()[0]);
+			this.Press("RadarPanel", "btnRadarRefresh");
+			Assert.Equal(Enumerable.Repeat("Key\tValue", 15), this.RowTexts());
+			this.AssertRefreshesAndReturns("RadarPanel", "btnRadarRefresh", "btnRadarReturn");
+		}
+
+		[Fact]
+		public void Job8_ScrollsTheGridToTheScrollersRowAndClosesToTheSection()
+		{
+			this.Shorten();
+			this.Press("MainPanel", "btnScroll");
+			Assert.True(this.Shows("scroller"));
+			this.Press("ScrollerPanel", "btnScrollerClose");
+			Assert.True(this.Shows("btnNextTopic"));
+
+			this.Press("MainPanel", "btnSounder");
+			this.Press("SounderPanel", "btnSounderScroll");
+			((NumericUpDown)this.Pane.ApplicationMenu.Controls["scroller"]).Value = 5;
+			Assert.Equal(5, this.TopRow);
+			this.Press("ScrollerPanel", "btnScrollerClose");
+			Assert.True(this.Shows("btnSounderRefresh"));
+		}
+
 		/// <summary>
 		/// The rows that the start's pane opens with, in an application domain whose appSettings name the product.
 		/// </summary>

@@ -147,6 +147,7 @@ namespace Torrimex.Navsuite.Applications.Help
 		private void DoReturnFromNMEAData(object sender, MultiChangedEventArgs e)
 		{
 			_pane.ApplicationMenu.SetCurrentPanel("MainPanel");
+			_pane.ReturnFromNMEAData();
 		}
 
 		private void DoScroll(object sender, MultiChangedEventArgs e)

@@ -213,32 +213,32 @@ namespace Torrimex.Navsuite.Applications.Help
 
 		public void ReturnFromRadarDiagnostics()
 		{
-
+			GetRootBook();
 		}
 
 		public void ReturnFromSounderDiagnostics()
 		{
-
+			GetRootBook();
 		}
 
 		public void ReturnFromNMEAData()
 		{
-
+			GetRootBook();
 		}
 
 		public void RefreshRadarData()
 		{
-
+			PopulateRadarData();
 		}
 
 		public void RefreshSounderData()
 		{
-
+			PopulateSounderData();
 		}
 
 		public void RefreshNMEAData()
 		{
-
+			PopulateNMEAData();
 		}
 
 		public void ScrollGrid(int newTopRow)
