@@ -83,10 +83,10 @@ namespace Torrimex.Navsuite.UI
 						navMenu.SetCurrentPanel(fields[3]);
 					handler.DynamicInvoke(button, handler is ScrollerValueChangedCloseDelegate ? (EventArgs)new NavScrollerEventArgs(0) : new MultiChangedEventArgs());
 				};
+				button.Text = fields[1];
 				control = button;
 			}
 			control.Name = fields[0];
-			control.Text = fields[1];
 			control.Width = 130;
 			return control;
 		}

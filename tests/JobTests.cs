@@ -195,6 +195,7 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 			Assert.True(this.Shows("btnNextTopic"));
 			Assert.Equal("Welcome To The 8000i", this.Part<NavLabel>("gridLabel").Text);
 			Assert.Equal("1\tWelcome", this.RowTexts()[0]);
+			Assert.Equal("Welcome", this.Part<NavLabel>("textLabel").Text);
 		}
 
 		[Fact]

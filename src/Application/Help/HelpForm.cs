@@ -361,6 +361,7 @@ namespace Torrimex.Navsuite.Applications.Help
 			this.gridLabel.Text = LT.Get("Welcome To The 8000i");
 			this.textLabel.Text = string.Empty;
 			this.richTextBox1.Text = string.Empty;
+			this._currentTopic = string.Empty;
 
 			if(this.helpGrid.Rows != null)
 				this._currentRows = (ArrayList)this.helpGrid.Rows.Clone();
