@@ -32,6 +32,7 @@ namespace Torrimex.Navsuite.Applications.Help.Start
 
 			Form window = new Form();
 			window.Text = "Help";
+			window.StartPosition = FormStartPosition.Manual;
 			window.Bounds = Screen.PrimaryScreen.Bounds;
 			pane.Dock = DockStyle.Fill;
 			window.Controls.Add(pane);
