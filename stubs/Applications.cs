@@ -92,7 +92,6 @@ namespace Torrimex.Navsuite.Applications.Common
 
 		public Theme CurrentTheme
 		{
-			get { return this._currentTheme; }
 			set
 			{
 				this._currentTheme = value;
