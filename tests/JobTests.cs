@@ -80,7 +80,9 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 			Assert.Equal(new[] { "1\tWelcome", "2\tSounder", "3\tFurther Information", "4\tGlossary" }, this.RowTexts());
 			Assert.Equal("Welcome To The 8000i", this.Part<NavLabel>("gridLabel").Text);
 			Assert.Equal("Welcome", this.Part<NavLabel>("textLabel").Text);
-			Assert.Contains("Welcome to the Cyvofen 8000i navigation system.", this.Part<NavRichTextEditBox>("richTextBox1").Text);
+			NavRichTextEditBox box = this.Part<NavRichTextEditBox>("richTextBox1");
+			Assert.Contains("Welcome to the Cyvofen 8000i navigation system.", box.Text);
+			Assert.Contains(@"\pngblip", this.Part<RTBPage>("_currentPage").GenerateRichText(box));
 		}
 
 		[Fact]
@@ -250,6 +252,12 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 			Assert.Equal(5, this.TopRow);
 			this.Press("ScrollerPanel", "btnScrollerClose");
 			Assert.True(this.Shows("btnSounderRefresh"));
+
+			// after a return to the manual, closing the scroller shows the manual's menu
+			this.Press("SounderPanel", "btnSounderReturn");
+			this.Press("MainPanel", "btnScroll");
+			this.Press("ScrollerPanel", "btnScrollerClose");
+			Assert.True(this.Shows("btnNextTopic"));
 		}
 
 		/// <summary>

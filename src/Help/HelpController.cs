@@ -124,6 +124,7 @@ namespace Torrimex.Navsuite.Applications.Help
 
 		private void DoReturnFromRadarDiagnostics(object sender, MultiChangedEventArgs e)
 		{
+			_helpSection = DiagnosticSection.Help;
 			_pane.ApplicationMenu.SetCurrentPanel("MainPanel");
 			_pane.ReturnFromRadarDiagnostics();
 		}
@@ -135,6 +136,7 @@ namespace Torrimex.Navsuite.Applications.Help
 
 		private void DoReturnFromSounderDiagnostics(object sender, MultiChangedEventArgs e)
 		{
+			_helpSection = DiagnosticSection.Help;
 			_pane.ApplicationMenu.SetCurrentPanel("MainPanel");
 			_pane.ReturnFromSounderDiagnostics();
 		}
@@ -146,6 +148,7 @@ namespace Torrimex.Navsuite.Applications.Help
 
 		private void DoReturnFromNMEAData(object sender, MultiChangedEventArgs e)
 		{
+			_helpSection = DiagnosticSection.Help;
 			_pane.ApplicationMenu.SetCurrentPanel("MainPanel");
 			_pane.ReturnFromNMEAData();
 		}

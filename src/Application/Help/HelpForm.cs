@@ -138,9 +138,9 @@ namespace Torrimex.Navsuite.Applications.Help
 			_helpDoc = new XPathDocument(filepath);
 			_helpNavigator = _helpDoc.CreateNavigator();
 
-            GetRootBook();
-
             _imagePathBase = AppSettingsHelper.ImageResourceBasePath;
+
+            GetRootBook();
 
 		}
 
@@ -551,6 +551,7 @@ namespace Torrimex.Navsuite.Applications.Help
 			XPathNodeIterator textIter = _helpNavigator.Select("/AuthorIT/Objects/Topic/Object/Key[. = " + key + "]/parent::*/parent::*/Text/child::*");
 			while (textIter.MoveNext())
 			{
+				type = ElementType.TEXT;
 				image = null;
 				segments = new ArrayList();
 				table = null;
