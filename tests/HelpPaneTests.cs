@@ -16,13 +16,13 @@ using Xunit;
 namespace Torrimex.Navsuite.Applications.Help.Tests
 {
 	/// <summary>
-	/// The jobs of the Help pane, in the start's window, through its menu and scroll buttons.
+	/// The Help pane in the start's window, through its menu and scroll buttons.
 	/// </summary>
-	public sealed class JobTests : IDisposable
+	public sealed class HelpPaneTests : IDisposable
 	{
 		private readonly Form _window = Program.CreateWindow();
 
-		public JobTests()
+		public HelpPaneTests()
 		{
 			this._window.Show();
 			Application.DoEvents();
@@ -75,7 +75,7 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 		}
 
 		[Fact]
-		public void Job1_OpensOnTheRootBookAndTopic9816()
+		public void OpensOnTheRootBookAndTopic9816()
 		{
 			Assert.Equal(new[] { "1\tWelcome", "2\tSounder", "3\tFurther Information", "4\tGlossary" }, this.RowTexts());
 			Assert.Equal("Welcome To The 8000i", this.Part<NavLabel>("gridLabel").Text);
@@ -86,7 +86,7 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 		}
 
 		[Fact]
-		public void Job2_ShowsTheSelectedTopicAndListsItsChildNodesOrItsBook()
+		public void ShowsTheSelectedTopicAndListsItsChildNodesOrItsBook()
 		{
 			this.Select(1);
 			Assert.Equal(new[] { "2.1\tSounder Display", "2.2\tSounder Settings" }, this.RowTexts());
@@ -107,7 +107,7 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 		}
 
 		[Fact]
-		public void Job3_MovesToTheNextAndPreviousTopicAndUpALevel()
+		public void MovesToTheNextAndPreviousTopicAndUpALevel()
 		{
 			Assert.False(this.Button("MainPanel", "btnPreviousTopic").Enabled);
 			this.Press("MainPanel", "btnNextTopic");
@@ -142,7 +142,7 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 		}
 
 		[Fact]
-		public void Job4_ScrollsTheTopicTextAndTheContentsGrid()
+		public void ScrollsTheTopicTextAndTheContentsGrid()
 		{
 			// the six buttons: top, page up, one up, one down, page down, bottom
 			NavRichTextEditBox box = this.Part<NavRichTextEditBox>("richTextBox1");
@@ -155,7 +155,7 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 		}
 
 		[Fact]
-		public void Job9_HidesTheGridInANarrowPaneAndRendersTheTopicAgainOnResize()
+		public void HidesTheGridInANarrowPaneAndRendersTheTopicAgainOnResize()
 		{
 			NavRichTextEditBox box = this.Part<NavRichTextEditBox>("richTextBox1");
 			Assert.True(this.Grid.Visible);
@@ -201,7 +201,7 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 		}
 
 		[Fact]
-		public void Job5_ShowsSounderDiagnostics()
+		public void ShowsSounderDiagnostics()
 		{
 			this.Press("MainPanel", "btnSounder");
 			Assert.Equal("Sounder Diagnostics", this.Part<NavLabel>("gridLabel").Text);
@@ -214,7 +214,7 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 		}
 
 		[Fact]
-		public void Job6_ShowsNMEAData()
+		public void ShowsNMEAData()
 		{
 			this.Shorten();
 			this.Press("MainPanel", "btnNMEA");
@@ -226,7 +226,7 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 		}
 
 		[Fact]
-		public void Job7_ShowsRadarDiagnostics()
+		public void ShowsRadarDiagnostics()
 		{
 			this.Shorten();
 			this.Press("MainPanel", "btnRadar");
@@ -238,7 +238,7 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 		}
 
 		[Fact]
-		public void Job8_ScrollsTheGridToTheScrollersRowAndClosesToTheSection()
+		public void ScrollsTheGridToTheScrollersRowAndClosesToTheSection()
 		{
 			this.Shorten();
 			this.Press("MainPanel", "btnScroll");
@@ -290,7 +290,7 @@ namespace Torrimex.Navsuite.Applications.Help.Tests
 		}
 
 		[Fact]
-		public void Job10_OpensTheManualForTheProductOrNoneWhenItIsMissing()
+		public void OpensTheManualForTheProductOrNoneWhenItIsMissing()
 		{
 			string manuals = DataDirectoryHelper.ManualsPath;
 			string gb40 = Path.Combine(manuals, "Lornevia GB40 Operation Manual_en.xml");
