@@ -622,14 +622,14 @@ namespace Torrimex.Navsuite.Applications.Help
 							//iterate over the columns of each row
 							while (innerIter.MoveNext())
 							{
-								XPathNodeIterator titer = innerIter.Current.Select("./p");
+								XPathNodeIterator paragraphIter = innerIter.Current.Select("./p");
 
 								string tempID = string.Empty;
-								XPathNodeIterator tIter = titer.Current.Select("./p/fref/@id");
-								if (tIter.MoveNext())
-									tempID = tIter.Current.Value;
+								XPathNodeIterator imageIdIter = paragraphIter.Current.Select("./p/fref/@id");
+								if (imageIdIter.MoveNext())
+									tempID = imageIdIter.Current.Value;
 
-								row.Add(new RTBCell(titer.Current.Value, this.GetImage(tempID)));
+								row.Add(new RTBCell(paragraphIter.Current.Value, this.GetImage(tempID)));
 							}
 
 							table.Rows.Add(row);
@@ -685,19 +685,19 @@ namespace Torrimex.Navsuite.Applications.Help
                 {
                     if (image.Width > (int)(richTextBox1.Width * 0.9f) )
                     {
-                        float ag = ((float)image.Height) / ((float)image.Width);
+                        float aspectRatio = ((float)image.Height) / ((float)image.Width);
                         int width = (int)(richTextBox1.Width * 0.9f);
-                        int height = (int)(width * ag);
+                        int height = (int)(width * aspectRatio);
                         image = new System.Drawing.Bitmap(image, width, height);
                     }
 
                     if (image.Height > (int)(helpPanel.Height * 0.75f))
                     {
 
-                        float ag = ((float)image.Height) / ((float)image.Width);
+                        float aspectRatio = ((float)image.Height) / ((float)image.Width);
 
                         int height = (int)(helpPanel.Height * 0.75f);
-                        int width = (int)(height / ag);
+                        int width = (int)(height / aspectRatio);
                         image = new System.Drawing.Bitmap(image, width, height);
                     }
 
