@@ -344,10 +344,10 @@ namespace Torrimex.Navsuite.Applications.Help
 				this.helpGrid.CurrentTheme = _currentTheme;
 				this.gridLabel.BackColor = _currentTheme.GetColor("PageTitleBackColor");
 				this.gridLabel.ForeColor = _currentTheme.GetColor("PageTitleForeColor");
-				this.gridLabel.Font = new Font("Microsoft Sans Serif", 12, FontStyle.Bold, GraphicsUnit.Point, ((System.Byte) (0)));
+				this.gridLabel.Font = new Font("Microsoft Sans Serif", 12, FontStyle.Bold, GraphicsUnit.Point, 0);
 				this.textLabel.BackColor = _currentTheme.GetColor("PageTitleBackColor");
 				this.textLabel.ForeColor = _currentTheme.GetColor("PageTitleForeColor");
-				this.textLabel.Font = new Font("Microsoft Sans Serif", 12, FontStyle.Bold, GraphicsUnit.Point, ((System.Byte) (0)));
+				this.textLabel.Font = new Font("Microsoft Sans Serif", 12, FontStyle.Bold, GraphicsUnit.Point, 0);
 				this.gridScrollButtons.CurrentTheme = _currentTheme;
 				this.textScrollButtons.CurrentTheme = _currentTheme;
 				this.OnResize(System.EventArgs.Empty);
@@ -422,7 +422,7 @@ namespace Torrimex.Navsuite.Applications.Help
 			if (e.NumRowsSelected > 0)
 			{
 				String rowText = this.helpGrid.GetCellText(e.SelectedRowIndex,0);
-				String rowNumber = rowText.Split("\t".ToCharArray())[0];
+				String rowNumber = rowText.Split('\t')[0];
 				this.ApplicationMenu.GetButton("MainPanel", "btnMoveUpLevel").State = ButtonState.Off;
 				this.ApplicationMenu.GetButton("MainPanel", "btnPreviousTopic").State = ButtonState.Off;
 
@@ -649,16 +649,13 @@ namespace Torrimex.Navsuite.Applications.Help
 
 		private int GetSelectedRTFInsertionIndex(string richtext)
 		{
-			int firstval = 0;
-
-			int index = 0;
+			int firstval = richtext.Length;
 			bool OK = false;
-			firstval = richtext.Length;
 			while(OK == false)
 			{
 				firstval = richtext.LastIndexOf(@"\",firstval-1);
 
-				if(richtext.ToCharArray()[firstval-1]=='\\'||richtext.ToCharArray()[firstval+1]=='\\')
+				if(richtext[firstval-1]=='\\'||richtext[firstval+1]=='\\')
 				{
 					OK = false;
 				}
@@ -667,8 +664,7 @@ namespace Torrimex.Navsuite.Applications.Help
 					OK = true;
 				}
 			}
-			index = richtext.IndexOf(Char.ConvertFromUtf32(32), firstval); 
-			return index;
+			return richtext.IndexOf(" ", firstval);
 		}
 
         private System.Drawing.Image GetImage(String key)
@@ -685,7 +681,7 @@ namespace Torrimex.Navsuite.Applications.Help
                 {
                     if (image.Width > (int)(richTextBox1.Width * 0.9f) )
                     {
-                        float aspectRatio = ((float)image.Height) / ((float)image.Width);
+                        float aspectRatio = (float)image.Height / image.Width;
                         int width = (int)(richTextBox1.Width * 0.9f);
                         int height = (int)(width * aspectRatio);
                         image = new System.Drawing.Bitmap(image, width, height);
@@ -694,7 +690,7 @@ namespace Torrimex.Navsuite.Applications.Help
                     if (image.Height > (int)(helpPanel.Height * 0.75f))
                     {
 
-                        float aspectRatio = ((float)image.Height) / ((float)image.Width);
+                        float aspectRatio = (float)image.Height / image.Width;
 
                         int height = (int)(helpPanel.Height * 0.75f);
                         int width = (int)(height / aspectRatio);
